@@ -49,12 +49,13 @@ namespace plugin_ajax.Tests
             Assert.Equal("720", Values(Load(Settings("reconnect=\"721\""))).Item5);
 
             // a non-numeric scrollbars and a missing refreshonshow turn both off
-            IPlugin plugin = Load(Settings("starturl=\"a\" scrollbars=\"1\" refreshonshow=\"1\" reconnect=\"60\""));
+            byte[] allOn = Settings("starturl=\"a\" scrollbars=\"1\" refreshonshow=\"1\" reconnect=\"60\"");
+            IPlugin plugin = Load(allOn);
             plugin.LoadFromArray(Settings("starturl=\"a\" scrollbars=\"yes\" reconnect=\"60\""));
             Assert.Equal(("a", false, false, "1 h", "60"), Values(plugin));
 
             // null data, or bytes that are not XML, leave the settings as they were
-            plugin = Load(Settings("starturl=\"a\" scrollbars=\"1\" refreshonshow=\"1\" reconnect=\"60\""));
+            plugin = Load(allOn);
             plugin.LoadFromArray(null);
             plugin.LoadFromArray(Encoding.UTF8.GetBytes("not xml"));
             Assert.Equal(("a", true, true, "1 h", "60"), Values(plugin));
