@@ -134,21 +134,20 @@ namespace plugin_ajax
                                     case "settings":
                                         {
                                             this.startURL = reader.GetAttribute("starturl");
-                                            int temp1 = 0;
-                                            int.TryParse(reader.GetAttribute("scrollbars"), out temp1);
-                                            this.scrollbars = (temp1 == 0) ? false : true;
-                                            temp1 = 0;
-                                            int.TryParse(reader.GetAttribute("refreshonshow"), out temp1);
-                                            if (temp1 != 0)
+                                            int attributeValue = 0;
+                                            int.TryParse(reader.GetAttribute("scrollbars"), out attributeValue);
+                                            this.scrollbars = (attributeValue == 0) ? false : true;
+                                            int.TryParse(reader.GetAttribute("refreshonshow"), out attributeValue);
+                                            if (attributeValue != 0)
                                             {
                                                 this.refreshOnShow = co_true;
                                             }
                                             else
                                                 this.refreshOnShow = co_false;
-                                            int.TryParse(reader.GetAttribute("reconnect"), out temp1);
-                                            if (temp1 < 30 || temp1 > 720)
-                                                temp1 = 720;
-                                            this.Interval = new CComboInterval(temp1);
+                                            int.TryParse(reader.GetAttribute("reconnect"), out attributeValue);
+                                            if (attributeValue < 30 || attributeValue > 720)
+                                                attributeValue = 720;
+                                            this.Interval = new CComboInterval(attributeValue);
 
                                             break;
                                         }
